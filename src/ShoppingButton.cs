@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShoppingButton : MonoBehaviour 
+{
+	void OnMouseUpAsButton()
+	{
+		Application.LoadLevel(1);
+	}
+}
