@@ -39,19 +39,19 @@ public class SideToSidePlatform : Platform {
         base.Idle();
         
         if(this.movementState == MovementState.LeftToRight) {
-            this.currentPosition.x += SideToSidePlatform.movementSpeed * Time.fixedDeltaTime;
-            if(this.currentPosition.x > this.destinationPosition.x + SideToSidePlatform.movementDistance) {
+            this.currentPosition.x += movementSpeed * Time.fixedDeltaTime;
+            if(this.currentPosition.x > this.destinationPosition.x + movementDistance) {
                 this.movementState = MovementState.RightToLeft;
                 // Clamped to the end so overshoot never accumulates.
-                this.currentPosition.x = this.destinationPosition.x + SideToSidePlatform.movementDistance;
+                this.currentPosition.x = this.destinationPosition.x + movementDistance;
             }
         }
 
         if(this.movementState == MovementState.RightToLeft) {
             this.currentPosition.x -= 3f * Time.fixedDeltaTime;
-            if (this.currentPosition.x < this.destinationPosition.x - SideToSidePlatform.movementDistance) {
+            if (this.currentPosition.x < this.destinationPosition.x - movementDistance) {
                 this.movementState = MovementState.LeftToRight;
-                this.currentPosition.x = this.destinationPosition.x - SideToSidePlatform.movementDistance;
+                this.currentPosition.x = this.destinationPosition.x - movementDistance;
             }
         }
 
