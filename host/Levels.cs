@@ -53,7 +53,7 @@ public static class Levels
         scoreComponent.OnesDigit = Digit("OnesDigit", score, true);
         scoreComponent.TensDigit = Digit("TensDigit", score, false);
         scoreComponent.HundredsDigit = Digit("HundredsDigit", score, false);
-        CoinCounter(view);
+        CoinCounter(view, new Vector3(4f, 9f, 10f));
 
         GameObject shutter = Visible(Make("Shutter", new Vector3(0f, 0f, 1f), view));
         shutter.GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 0f);
@@ -70,7 +70,7 @@ public static class Levels
 
         GameObject reservation = Prefab(Make("PlatformSpaceReservation", Vector3.zero));
         reservation.layer = 8;
-        Box(reservation, new Vector3(2f, 1f, 2f));
+        Box(reservation, new Vector3(2f, 0.4f, 2f));
         GameObject[] platforms = {
             PlatformPrefab<DefaultPlatform>(), PlatformPrefab<ReverseRotationPlatform>(), PlatformPrefab<SideToSidePlatform>(),
             PlatformPrefab<FrontToBackPlatform>(), PlatformPrefab<SlowDownPlatform>(), PlatformPrefab<SpeedUpPlatform>(),
@@ -116,7 +116,7 @@ public static class Levels
     static void BuildShop()
     {
         Transform view = MainCamera(null, 6f).transform;
-        CoinCounter(view);
+        CoinCounter(view, new Vector3(2.5f, 5f, 10f));
 
         Characters characterStrip = Strip("Characters", new Vector3(0f, 0f, 1.5f), "CharacterStrip", Characters.MovementAxis.x, -6f);
         characterStrip.gameObject.AddComponent<LoadShoppingCharacter>();
@@ -155,7 +155,7 @@ public static class Levels
         button.CurrentChaseObject = chaseSelector.AddComponent<ChaseObjectSelect>();
         button.CurrentChaseObject.Name = Text("ChaseObjectName", new Vector3(-1.5f, -3f, 0f), null, "");
         button.CurrentChaseObject.PlayBuy = button;
-        button.CurrentChaseObject.BoneRotation = Make("BoneRotation", new Vector3(-1.5f, -2f, 0f), chaseSelector.transform).transform;
+        button.CurrentChaseObject.BoneRotation = Make("BoneRotation", Vector3.zero, chaseSelector.transform).transform;
         chaseSelector.AddComponent<ChaseObjectRotation>();
 
         Make("LoadGameplayScene", Vector3.zero).AddComponent<LoadGameplayScene>();
@@ -224,9 +224,9 @@ public static class Levels
         return cameraObject;
     }
 
-    static void CoinCounter(Transform view)
+    static void CoinCounter(Transform view, Vector3 position)
     {
-        Text("Coins", new Vector3(4f, 9f, 10f), view, "").gameObject.AddComponent<Coins>();
+        Text("Coins", position, view, "").gameObject.AddComponent<Coins>();
     }
 
     /// <summary>A score digit: ten children named 0 to 9, only 0 shown.</summary>
@@ -260,7 +260,7 @@ public static class Levels
         g.tag = "ChaseObject";
         Bone bone = g.AddComponent<Bone>();
         bone.RotationSpeed = 120f;
-        bone.BoneShrinkingSpeed = 0.3f;
+        bone.BoneShrinkingSpeed = 0.2f;
         bone.BoneShadow = Visible(Make(name + "Shadow", new Vector3(0f, 0.02f, 0f), g.transform));
         bone.BoneShadow.AddComponent<BoneShadow>();
         return Prefab(g);

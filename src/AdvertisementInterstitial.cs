@@ -87,9 +87,9 @@ public class AdvertisementInterstitial : MonoBehaviour
         desc_Video.Android_AdAPI = Reign.InterstitialAdAPIs.GoogleAdMob;
         desc_Video.Android_AdMob_UnitID = "YOUR_ADMOB_VIDEO_UNIT_ID";
 
-        // Only the text/image description is passed, so at most slot 0 is ever marked created and
-        // the video methods return early.
-        ads = Reign.InterstitialAdManager.CreateAd(new Reign.InterstitialAdDesc[] { desc_TextImage }, CreatedCallback);
+        // Both descriptions are passed in slot order, so slot 0 is the text/image ad and slot 1 the
+        // video ad.
+        ads = Reign.InterstitialAdManager.CreateAd(new Reign.InterstitialAdDesc[] { desc_TextImage, desc_Video }, CreatedCallback);
     }
 
     void Update()

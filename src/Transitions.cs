@@ -23,6 +23,9 @@ public class Transitions : MonoBehaviour {
 	
 		// tell all transitions to come onto the scren
 		BroadcastMessage ("TriggerTransitionIn", SendMessageOptions.DontRequireReceiver); 
+
+		// buttons start bobbing after their own delay, once they have slid in
+		BroadcastMessage ("StartHovering", SendMessageOptions.DontRequireReceiver); 
 	}
 
 	void OnEnable () {
