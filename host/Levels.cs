@@ -304,7 +304,7 @@ public static class Levels
         audio.AddComponent<MeshFilter>();
         audio.GetComponent<AudioButton>().ActiveMaterial = new Mesh { name = "SoundOn" };
         audio.GetComponent<AudioButton>().InActiveMaterial = new Mesh { name = "SoundOff" };
-        Button<ViewUnityAdButton>(group, new Vector3(0f, -8f, 10f), 0f, -20f, 0.6f).GetComponent<ViewUnityAdButton>().Coin = coin;
+        Button<ViewUnityAdButton>(group, new Vector3(0f, -8f, 10f), 12f, 0f, 0.6f).GetComponent<ViewUnityAdButton>().Coin = coin;
     }
 
     static GameObject Button<T>(GameObject group, Vector3 position, float offScreenX, float offScreenY, float delay) where T : MonoBehaviour, new()
@@ -319,7 +319,7 @@ public static class Levels
         transition.overShootY = offScreenY * 0.05f;
         transition.timeDelay = delay;
         ButtonHover hover = g.AddComponent<ButtonHover>();
-        hover.Delay = 2.5f;
+        hover.Delay = 3.5f;
         hover.HeightOffset = 0.15f;
         hover.Speed = 3f;
         g.AddComponent<GameOverButton>();
