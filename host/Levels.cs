@@ -159,7 +159,7 @@ public static class Levels
         chaseSelector.AddComponent<ChaseObjectRotation>();
 
         Make("LoadGameplayScene", Vector3.zero).AddComponent<LoadGameplayScene>();
-        GameObject back = Visible(Make("BackButton", new Vector3(-3f, 2f, 3f)));
+        GameObject back = Visible(Make("BackButton", new Vector3(-2.5f, 4.5f, 10f), view));
         Box(back, Vector3.one);
         back.AddComponent<BackButton>();
     }

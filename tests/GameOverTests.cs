@@ -8,18 +8,6 @@ public class GameOverTests
 {
     static readonly string[] buttons = { "RestartButton", "ShareButton", "LeaderboardButton", "AchievementsButton", "ShoppingButton", "AudioButton", "ViewUnityAdButton" };
 
-    /// <summary>A run that scores the given number of jumps, then misses; the game-over screen has come in.</summary>
-    static void Die(int jumps)
-    {
-        TestGame.Run("wait 3");
-        for (int i = 0; i < jumps; i++)
-        {
-            TestGame.Jump();
-        }
-        TestGame.Miss();
-        TestGame.Run("wait 4");
-    }
-
     [Fact]
     public void TheButtonsStandOffScreenUntilADeathThenSlideInAndHover()
     {
@@ -40,7 +28,7 @@ public class GameOverTests
     public void RestartLoadsLevelZeroAgainWithSingleManagersTheFirstSongAndScoreZero()
     {
         TestGame.Start();
-        Die(2);
+        TestGame.Die(2);
         Assert.Equal(SpinMasterDJ.Song.FluffingADuck, SpinMasterDJ.Instance.CurrentSong);
 
         string said = TestGame.Run("click RestartButton", "wait 2", "show");
@@ -57,7 +45,7 @@ public class GameOverTests
     public void ShareHandsTheDeathScreenshotAndTheScoreToTheShareSheet()
     {
         TestGame.Start();
-        Die(2);
+        TestGame.Die(2);
         string said = TestGame.Run("click ShareButton");
 
         Assert.Contains("Share Your Corgi Pop", said);
@@ -71,7 +59,7 @@ public class GameOverTests
     public void LeaderboardSignsInOnceReportsTheScoreAndSignsInByItselfAfterARestart()
     {
         TestGame.Start();
-        Die(2);
+        TestGame.Die(2);
         Assert.False(ScoreManager.IsAuthenticated);
 
         Assert.Contains("Leaderboard High Scores: best 2", TestGame.Run("click LeaderboardButton"));
@@ -82,7 +70,7 @@ public class GameOverTests
         TestGame.Restart();
         TestGame.Run("wait 1");
         Assert.True(ScoreManager.IsAuthenticated);
-        Die(3);
+        TestGame.Die(3);
         Assert.Contains("Leaderboard High Scores: best 3", TestGame.Run("click LeaderboardButton"));
     }
 
@@ -90,12 +78,12 @@ public class GameOverTests
     public void AchievementsSignsInShowsThePageAndMarksWhatWasEarnedWhileSignedIn()
     {
         TestGame.Start();
-        Die(1);
+        TestGame.Die(1);
         Assert.Contains("First Pop Hop - Take your first jump to another platform! [not earned]", TestGame.Run("click AchievementsButton"));
         Assert.True(ScoreManager.IsAuthenticated);
 
         TestGame.Run("click RestartButton");
-        Die(1);
+        TestGame.Die(1);
         string page = TestGame.Run("click AchievementsButton");
         Assert.Contains("First Pop Hop - Take your first jump to another platform! [earned]", page);
         Assert.Contains("Ten Succesful Hops - Reach a score of 10 or more. [not earned]", page);
@@ -105,7 +93,7 @@ public class GameOverTests
     public void TheSoundButtonMutesAndUnmutesAndTheSettingHoldsAfterARestart()
     {
         TestGame.Start();
-        Die(0);
+        TestGame.Die(0);
         MeshFilter mesh = GameObject.Find("AudioButton").GetComponent<MeshFilter>();
 
         TestGame.Run("click AudioButton");
@@ -126,7 +114,7 @@ public class GameOverTests
     public void AWatchedVideoSlidesItsButtonOutAndBringsFourCoinsOneByOne()
     {
         TestGame.Start();
-        Die(0);
+        TestGame.Die(0);
         Assert.Contains("ViewUnityAdButton (", TestGame.Run("show"));
 
         Assert.Contains("played to its end", TestGame.Run("click ViewUnityAdButton"));

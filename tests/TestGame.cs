@@ -33,13 +33,21 @@ static class TestGame
     /// <summary>Runs host commands; answers what was printed meanwhile.</summary>
     public static string Run(params string[] commands)
     {
-        output.GetStringBuilder().Clear();
+        Said();
         foreach (string command in commands)
         {
             string answer = Program.Execute(command);
             if (answer != null) output.WriteLine(answer);
         }
-        return output.ToString();
+        return Said();
+    }
+
+    /// <summary>What was printed since the last call.</summary>
+    public static string Said()
+    {
+        string said = output.ToString();
+        output.GetStringBuilder().Clear();
+        return said;
     }
 
     public static GameObject Dog { get { return GameObject.FindGameObjectWithTag("Player"); } }
@@ -84,6 +92,18 @@ static class TestGame
             Engine.Frame();
         }
         return Run("tap");
+    }
+
+    /// <summary>A run that scores the given number of jumps, then misses; the game-over screen has come in.</summary>
+    public static void Die(int jumps)
+    {
+        Run("wait 3");
+        for (int i = 0; i < jumps; i++)
+        {
+            Jump();
+        }
+        Miss();
+        Run("wait 4");
     }
 
     /// <summary>The active objects with this name.</summary>
