@@ -96,7 +96,7 @@ public static class Program
     }
 
     /// <summary>The level, then each visible renderer's object: name, world position and text if any.</summary>
-    public static string Show()
+    static string Show()
     {
         StringBuilder text = new StringBuilder("level " + Application.loadedLevel);
         foreach (Renderer renderer in Engine.VisibleRenderers())

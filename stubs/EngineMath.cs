@@ -57,7 +57,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         internal N.Vector3 ToNumerics() { return new N.Vector3(x, y, z); }
@@ -163,8 +162,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get { return collider.transform; } }
-        public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
+        internal Collider collider { get; set; }
+        internal float distance { get; set; }
     }
 
     public struct Bounds

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name; }
 
         public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj as GameObject, t); }
         public static void DontDestroyOnLoad(Object target) { ((GameObject)target).transform.root.gameObject.dontDestroy = true; }

@@ -12,7 +12,7 @@ namespace UnityEngine
     public enum ForceMode { Impulse }
     public enum TextureWrapMode { Clamp }
     public enum FilterMode { Bilinear }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public class Collider : Component
     {
@@ -232,7 +232,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
@@ -316,7 +315,7 @@ namespace UnityEngine
     /// <summary>Sound is a blank placeholder of a given length.</summary>
     public class AudioClip : Object
     {
-        public float length { get; private set; }
+        internal float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
