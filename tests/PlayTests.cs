@@ -26,6 +26,10 @@ public class PlayTests
         Assert.InRange(bone.localScale.x, 1.35f, 1.45f);
         TestGame.Run("wait 2");
         Assert.InRange(bone.localScale.x, 0.95f, 1.05f);
+        Vector3 dog = TestGame.Dog.transform.position;
+        Assert.True(Vector3.Distance(dog - new Vector3(0f, 1f, 0f), GameObject.Find("CameraRig").transform.position) < 0.1f);
+        Vector3 pivot = GameObject.Find("ChasePivot").transform.position;
+        Assert.Equal(new Vector3(dog.x, 0f, dog.z).ToString(), new Vector3(pivot.x, 0f, pivot.z).ToString());
 
         TestGame.Jump();
         Assert.InRange(bone.localScale.x, 1.35f, 1.45f);
