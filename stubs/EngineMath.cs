@@ -40,8 +40,8 @@ namespace UnityEngine
         public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-        public Vector3 normalized
+        internal float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
+        internal Vector3 normalized
         {
             get
             {
@@ -82,12 +82,12 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             return new Quaternion(N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis.ToNumerics()), angle * (float)(Math.PI / 180.0)));
         }
 
-        public static Quaternion Inverse(Quaternion r) { return new Quaternion(N.Quaternion.Inverse(r.q)); }
+        internal static Quaternion Inverse(Quaternion r) { return new Quaternion(N.Quaternion.Inverse(r.q)); }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
@@ -149,8 +149,8 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
+        internal Vector3 origin;
+        internal Vector3 direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
@@ -168,10 +168,10 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
+        internal Vector3 center;
         public Vector3 size;
 
-        public Bounds(Vector3 center, Vector3 size)
+        internal Bounds(Vector3 center, Vector3 size)
         {
             this.center = center;
             this.size = size;

@@ -341,7 +341,7 @@ namespace UnityEngine
             Debug.Log("[sound] " + (clip == null ? "no clip" : clip.name));
         }
 
-        public void Stop() { playedTime = -1f; }
+        internal void Stop() { playedTime = -1f; }
 
         internal void Advance(float dt)
         {
