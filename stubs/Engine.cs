@@ -270,7 +270,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(engineType || field.IsPublic) || field.Name == "isVisible" || field.Name == "playedTime") continue;
+                    if (!(engineType || field.IsPublic) || field.IsNotSerialized) continue;
                     object value = field.GetValue(source);
                     if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
                     {

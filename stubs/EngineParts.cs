@@ -141,7 +141,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        internal bool isVisible;
+        [NonSerialized] internal bool isVisible;
     }
 
     public class MeshRenderer : Renderer
@@ -331,7 +331,7 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool playOnAwake;
-        internal float playedTime = -1f;
+        [NonSerialized] internal float playedTime = -1f;
 
         public bool isPlaying { get { return playedTime >= 0f; } }
 
