@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly Dictionary<int, Action> levels = new Dictionary<int, Action>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        static string playerPrefsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "UnityStandIn", "PlayerPrefs.txt");
+        static string playerPrefsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "UnityStandIn", "PlayerPrefs.txt");
         static int holding;
         static long phase;
         static float time;
@@ -125,6 +125,11 @@ namespace UnityEngine
             if (pendingLevel.HasValue)
             {
                 LoadLevelNow(pendingLevel.Value);
+            }
+
+            foreach (AudioSource source in LiveComponents<AudioSource>())
+            {
+                source.Mix();
             }
         }
 

@@ -332,12 +332,21 @@ namespace UnityEngine
         public bool loop;
         public bool playOnAwake;
         [NonSerialized] internal float playedTime = -1f;
+        [NonSerialized] bool heard;
 
         public bool isPlaying { get { return playedTime >= 0f; } }
 
         public void Play()
         {
             playedTime = 0f;
+            heard = false;
+        }
+
+        /// <summary>The speaker: a playing source is printed once, when first mixed with AudioListener.volume above 0.</summary>
+        internal void Mix()
+        {
+            if (!isPlaying || heard || AudioListener.volume <= 0f) return;
+            heard = true;
             Debug.Log("[sound] " + (clip == null ? "no clip" : clip.name));
         }
 

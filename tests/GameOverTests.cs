@@ -100,14 +100,18 @@ public class GameOverTests
         Assert.Equal(0f, AudioListener.volume);
         Assert.Equal(0f, PlayerPrefs.GetFloat("Volume", 1f));
         Assert.Equal("SoundOff", mesh.mesh.name);
+        Assert.DoesNotContain("[sound]", TestGame.Run("click ViewUnityAdButton", "wait 3"));
         TestGame.Run("click AudioButton");
         Assert.Equal(1f, AudioListener.volume);
         Assert.Equal("SoundOn", mesh.mesh.name);
         TestGame.Run("click AudioButton");
 
         TestGame.Restart();
+        Assert.DoesNotContain("[sound]", TestGame.Said() + TestGame.Run("wait 3") + TestGame.Miss() + TestGame.Run("wait 4"));
         Assert.Equal(0f, AudioListener.volume);
         Assert.Equal("SoundOff", GameObject.Find("AudioButton").GetComponent<MeshFilter>().mesh.name);
+        TestGame.Run("click AudioButton");
+        Assert.Contains("[sound] Carefree", TestGame.Run("click RestartButton", "wait 1"));
     }
 
     [Fact]
