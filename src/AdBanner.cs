@@ -54,6 +54,7 @@ public class AdBanner : MonoBehaviour
     public void DestroyAd()
     {
         Reign.AdManager.DisposeAd(ad);
+        ad = null;
     }
 
     private void adCreatedCallback(bool succeeded)

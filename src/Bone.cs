@@ -166,8 +166,8 @@ public class Bone : MonoBehaviour
         Vector3 deltaVector = destinationScale - this.transform.localScale;
 
         // Each step covers about 2 × fixedDeltaTime of the remaining distance, easing in; with
-        // 0.02 s steps that is 4% of the gap.
-        while (this.localScale.x < destinationScale.x)
+        // 0.02 s steps that is 4% of the gap, until it is under 0.01.
+        while (this.destinationScale.x - this.localScale.x > 0.01f)
         {
             this.localScale += deltaVector * 2f * Time.fixedDeltaTime;
 
@@ -176,7 +176,7 @@ public class Bone : MonoBehaviour
             yield return new WaitForFixedUpdate();
         }
 
-        // Snaps to the exact target, since the easing may overshoot slightly.
+        // Snaps to the exact target, since the easing only approaches it.
         this.localScale = this.destinationScale;
         this.transform.localScale = localScale;
     }

@@ -74,9 +74,9 @@ public class Corgi : MonoBehaviour
 			return;
 		}
 		
-		// Every touch that began this frame triggers a jump, so two fingers in one frame jump
-		// twice.
-		for(int i = 0; i < Input.touches.Length; i++)
+		// Every touch that began this frame triggers a jump until one misses, so two fingers in
+		// one frame jump twice.
+		for(int i = 0; isActive && i < Input.touches.Length; i++)
 		{
 			if(Input.touches[i].phase == TouchPhase.Began)
 			{

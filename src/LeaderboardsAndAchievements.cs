@@ -249,12 +249,16 @@ public class LeaderboardsAndAchievements : MonoBehaviour
 		}
 
 		// After the first successful button sign-in the flag is saved and the current score sent;
-		// the leaderboard then opens from the report callback.
+		// the leaderboard then opens from the report callback. Later sign-ins open it directly.
 		if(succeeded && hasScoreDescInitializedEver == 0)
 		{
 			PlayerPrefs.SetInt("HasScoreDescInitializedEver", 1);
 			
 			ScoreManager.ReportScore(leaderboardName, Score.Instance.ScoreValue, ReportScoreCallbackShowLeaderboard);
+		}
+		else if(succeeded)
+		{
+			ScoreManager.ShowNativeScoresPage(leaderboardName, ShowNativePageCallback);
 		}		
 	}
 
@@ -267,9 +271,8 @@ public class LeaderboardsAndAchievements : MonoBehaviour
 			Debug.LogError(errorMessage);
 		}
 		
-		// On later sign-ins the flag is already 1 in memory, so the achievements page does not
-		// open by itself.
-		if(succeeded && hasScoreDescInitializedEver == 0)
+		// Every successful button sign-in saves the flag and opens the achievements page.
+		if(succeeded)
 		{
 			PlayerPrefs.SetInt("HasScoreDescInitializedEver", 1);
 			

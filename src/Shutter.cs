@@ -31,9 +31,9 @@ public class Shutter : MonoBehaviour {
         this.color = Color.white;
         while(this.color.a > 0f) {
             yield return new WaitForEndOfFrame();
-            // Fixed step times 4 fades in about 0.25 s at a 0.02 s step; alpha may end slightly
-            // below zero and is applied once more after the loop.
-            this.color.a -= Time.fixedDeltaTime * 4f;
+            // Frame time times 4 fades in about 0.25 s; alpha may end slightly below zero and is
+            // applied once more after the loop.
+            this.color.a -= Time.deltaTime * 4f;
             this.myRenderer.material.color = this.color;
         }
         this.myRenderer.material.color = this.color;
