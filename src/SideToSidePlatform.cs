@@ -48,7 +48,7 @@ public class SideToSidePlatform : Platform {
         }
 
         if(this.movementState == MovementState.RightToLeft) {
-            this.currentPosition.x -= 3f * Time.fixedDeltaTime;
+            this.currentPosition.x -= movementSpeed * Time.fixedDeltaTime;
             if (this.currentPosition.x < this.destinationPosition.x - movementDistance) {
                 this.movementState = MovementState.LeftToRight;
                 this.currentPosition.x = this.destinationPosition.x - movementDistance;
