@@ -254,33 +254,33 @@ public class Platform : MonoBehaviour {
 
         List<Vector3> spawnPosition = new List<Vector3>();
 
-        // True means clear: the platform only slides in horizontally along paths with nothing on
-        // layer 8 within 10 units.
-        bool forwardSeesPlatform = !Physics.Raycast(connectingPosition, this.transform.forward                           , Platform.transitionInRaycastDistance, this.layerMask);
-        bool backSeesPlatform    = !Physics.Raycast(connectingPosition,-this.transform.forward                           , Platform.transitionInRaycastDistance, this.layerMask);
-        bool rightSeesPlatform   = !Physics.Raycast(connectingPosition, this.transform.right                             , Platform.transitionInRaycastDistance, this.layerMask);
-        bool leftSeesPlatform    = !Physics.Raycast(connectingPosition,-this.transform.right                             , Platform.transitionInRaycastDistance, this.layerMask);
+        // The platform only slides in horizontally along paths with nothing on layer 8 within 10
+        // units.
+        bool forwardIsClear = !Physics.Raycast(connectingPosition, this.transform.forward                           , Platform.transitionInRaycastDistance, this.layerMask);
+        bool backIsClear    = !Physics.Raycast(connectingPosition,-this.transform.forward                           , Platform.transitionInRaycastDistance, this.layerMask);
+        bool rightIsClear   = !Physics.Raycast(connectingPosition, this.transform.right                             , Platform.transitionInRaycastDistance, this.layerMask);
+        bool leftIsClear    = !Physics.Raycast(connectingPosition,-this.transform.right                             , Platform.transitionInRaycastDistance, this.layerMask);
 
         Vector3 placementPosition;
-        if(forwardSeesPlatform == true) {
+        if(forwardIsClear == true) {
             placementPosition = connectingPosition;
             placementPosition.z += Platform.offScreenDistance;
             spawnPosition.Add(placementPosition);
         }
 
-        if(backSeesPlatform == true) {
+        if(backIsClear == true) {
             placementPosition = connectingPosition;
             placementPosition.z -= Platform.offScreenDistance;
             spawnPosition.Add(placementPosition);
         }
 
-        if(rightSeesPlatform == true) {
+        if(rightIsClear == true) {
             placementPosition = connectingPosition;
             placementPosition.x += Platform.offScreenDistance;
             spawnPosition.Add(placementPosition);
         }
 
-        if(leftSeesPlatform == true) {
+        if(leftIsClear == true) {
             placementPosition = connectingPosition;
             placementPosition.x -= Platform.offScreenDistance;
             spawnPosition.Add(placementPosition);
