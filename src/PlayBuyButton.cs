@@ -177,10 +177,10 @@ public class PlayBuyButton : MonoBehaviour
 	
 	private void DetermineRotation()
 	{
-		int charPrice = selectedCharacter != null ? PlayerPrefs.GetInt(selectedCharacter.Name) : 0;
-		int bonePrice = selectedBone != null ? PlayerPrefs.GetInt(selectedBone.Name) : 0;
+		int characterBought = selectedCharacter != null ? PlayerPrefs.GetInt(selectedCharacter.Name) : 0;
+		int boneBought = selectedBone != null ? PlayerPrefs.GetInt(selectedBone.Name) : 0;
 		
-		if(charPrice == 1 && bonePrice == 1)
+		if(characterBought == 1 && boneBought == 1)
 		{
 			if(playBuyState == PlayBuyState.Buy || playBuyState == PlayBuyState.BuyIAP)
 			{
