@@ -14,8 +14,8 @@ public class LoadGameplayCharacter : MonoBehaviour
 		{
 			if(currentCharacter == Characters[i].name)
 			{
-				GameObject characterTemp = (GameObject)Instantiate(Characters[i]);
-				characterTemp.transform.position = Vector3.zero;
+				GameObject character = (GameObject)Instantiate(Characters[i]);
+				character.transform.position = Vector3.zero;
 			}
 		}	
 	}

@@ -8,16 +8,16 @@ public class LoadGameplayChaseObject : MonoBehaviour
 	{
 		PlayerPrefs.SetInt("Bone", 1);
 		
-		string currentCharacter = PlayerPrefs.GetString("CurrentChaseObject", "Bone");
+		string currentChaseObject = PlayerPrefs.GetString("CurrentChaseObject", "Bone");
 
 		for(int i = 0; i < ChaseObjects.Length; i++)
 		{
-			if(currentCharacter == ChaseObjects[i].name)
+			if(currentChaseObject == ChaseObjects[i].name)
 			{
-				GameObject characterTemp = (GameObject)Instantiate(ChaseObjects[i]);
-				characterTemp.transform.parent = transform;
-				characterTemp.transform.localPosition = new Vector3(0.0f, 1.0f, 2.6f);
-				characterTemp.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+				GameObject chaseObject = (GameObject)Instantiate(ChaseObjects[i]);
+				chaseObject.transform.parent = transform;
+				chaseObject.transform.localPosition = new Vector3(0.0f, 1.0f, 2.6f);
+				chaseObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 			}
 		}	
 	}

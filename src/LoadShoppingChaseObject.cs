@@ -6,7 +6,7 @@ public class LoadShoppingChaseObject : MonoBehaviour
 	
 	void Awake() 
 	{
-		string currentCharacter = PlayerPrefs.GetString("CurrentChaseObject", "Bone");
+		string currentChaseObject = PlayerPrefs.GetString("CurrentChaseObject", "Bone");
 
 		position = transform.localPosition;
 		
@@ -14,7 +14,7 @@ public class LoadShoppingChaseObject : MonoBehaviour
 		{
 			Transform objectT = transform.GetChild(i);
 			
-			if(currentCharacter == objectT.name)
+			if(currentChaseObject == objectT.name)
 			{
 				position.z = -objectT.position.z;
 			}
