@@ -129,7 +129,7 @@ public class Characters : MonoBehaviour {
         }
     }
 
-    public void DisalbeForIAP() {
+    public void DisableForIAP() {
         isDisabled = true;
         MeshRenderer[] meshes = GetComponentsInChildren<MeshRenderer>();
         for(int i = 0; i < meshes.Length; i++) {
@@ -149,10 +149,10 @@ public class Characters : MonoBehaviour {
     /// Normalises the touch delta to this frame's length; a zero touch delta time would give NaN or
     /// infinity, so the factor falls back to 1.
     /// </summary>
-    public static Vector2 FixTouchDelta(Touch aT) {
-        float forcClamp = Time.deltaTime / aT.deltaTime;
-        if (float.IsNaN(forcClamp) || float.IsInfinity(forcClamp))
-            forcClamp = 1;
-        return aT.deltaPosition * forcClamp;
+    public static Vector2 FixTouchDelta(Touch touch) {
+        float deltaTimeRatio = Time.deltaTime / touch.deltaTime;
+        if (float.IsNaN(deltaTimeRatio) || float.IsInfinity(deltaTimeRatio))
+            deltaTimeRatio = 1;
+        return touch.deltaPosition * deltaTimeRatio;
     }
 }

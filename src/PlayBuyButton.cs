@@ -243,7 +243,7 @@ public class PlayBuyButton : MonoBehaviour
 			Price.text = "$" + cost.ToString("0.00");
 		}
 		
-		AllChaseObjects.DisalbeForIAP();
+		AllChaseObjects.DisableForIAP();
 		CurrentChaseObject.DisableForIAP();
 	}
 	
