@@ -131,8 +131,8 @@ public class Score : MonoBehaviour
 	private void EnableDigits()
 	{
 		int ones = score % 10;
-		int tens = Mathf.FloorToInt(((float)(score % 100)) / 10.0f);
-		int hundreds = Mathf.FloorToInt(((float)(score % 1000)) / 100.0f);
+		int tens = Mathf.FloorToInt((score % 100) / 10.0f);
+		int hundreds = Mathf.FloorToInt((score % 1000) / 100.0f);
 		
 		if(score < 10)
 		{
