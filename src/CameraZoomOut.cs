@@ -41,7 +41,7 @@ public class CameraZoomOut : MonoBehaviour
 		{
 			float distance = targetDistance - currentDistance;
 
-			// Each step closes RotationSpeed-style fraction of the gap; without the snap the size
+			// Each step closes a TransitionSpeed fraction of the gap; without the snap the size
 			// would approach 16 forever and never clear isZoomingOut.
 			if(Mathf.Abs(distance) > 0.01f)
 			{
